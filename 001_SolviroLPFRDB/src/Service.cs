@@ -37,6 +37,18 @@ namespace Solviro.LPFR.DB
         }
 
         /// <summary>
+        /// Creates the service over the database context
+        /// </summary>
+        /// <param name="db"></param>
+        public Service(Context db)
+        {
+            _db = db;
+            validAuditFileStatuses = Enum.GetValues<SubmitAuditPackageStatus>()
+                .Where(s => s != SubmitAuditPackageStatus.AuditFilesSubmissionFailed && s != SubmitAuditPackageStatus.AuditDataInvalid)
+                .ToArray();
+        }
+
+        /// <summary>
         /// Check for database instance and create database
         /// </summary>
         /// <param name="db"></param>

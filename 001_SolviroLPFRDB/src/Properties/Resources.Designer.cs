@@ -49,7 +49,7 @@ namespace Solviro.LPFR.DB.Properties {
 
         /// <summary>
         ///   Looks up a localized string similar to INSERT INTO Settings (key, value)
-        ///SELECT &apos;ReportingStartDate&apos;, min(date) FROM Invoices
+        ///SELECT &apos;ReportingStartDate&apos;, min(date) FROM Invoices WHERE true
         ///ON CONFLICT(key) DO UPDATE SET value = excluded.value;.
         /// </summary>
         internal static string SetReportingStartDate {
