@@ -49,11 +49,15 @@ public class JournalGeneratorTests
     }
 
     [Fact]
-    public void GenerateLeavesOutItemsAndTotalWhenNotAsked()
+    public void GenerateWrapsLongTextAndLeavesOutItemsAndTotalWhenNotAsked()
     {
         using var store = new Store();
-        var lines = new JournalGenerator(32, false, false).Generate(dailyReport(store), certificate, ReportType.Daily).Split("\r\n");
+        var report = dailyReport(store);
+        var lines = new JournalGenerator(32, false, false).Generate(report, certificate, ReportType.Periodic).Split("\r\n");
 
+        var period = $"{report.FromDate.ToLocalTime():dd.MM.yyyy HH:mm} - {report.ToDate.ToLocalTime():dd.MM.yyyy HH:mm}";
+        var wrapped = Array.IndexOf(lines, period[..32]);
+        Assert.Equal(period[32..].PadLeft(17, ' ').PadRight(32, ' '), lines[wrapped + 1]);
         Assert.Contains("---------Промет Продаја---------", lines);
         Assert.DoesNotContain(lines, l => l.Contains("Листа продатих артикала") || l.StartsWith("Ukupno:") || l.StartsWith("Хлеб"));
         Assert.Contains(lines, l => l.StartsWith("Ђ-ECAL"));
