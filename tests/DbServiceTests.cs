@@ -132,7 +132,7 @@ public class DbServiceTests
 
         Assert.Equal(new[] { "A-B-1", "A-B-3" }, store.Service.InvoicesForUpload().Order());
         Assert.Equal(2, store.Service.InvalidInvoiceCount());
-        Assert.Equal(new (string, SubmitAuditPackageStatus?)[] { ("A-B-2", SubmitAuditPackageStatus.Verified), ("A-B-1", null) },
+        Assert.Equal(new (string, SubmitAuditPackageStatus?)[] { ("A-B-4", SubmitAuditPackageStatus.AuditDataInvalid), ("A-B-3", SubmitAuditPackageStatus.AuditFilesSubmissionFailed) },
             store.Service.GetInvalidInvoices().Select(s => (s.InvoiceNo, s.Status)));
     }
 

@@ -4,8 +4,29 @@ using Solviro.LPFR.Reports;
 
 namespace Solviro.LPFR.Tests;
 
+[CollectionDefinition(nameof(ReportsServiceTests), DisableParallelization = true)]
+[Collection(nameof(ReportsServiceTests))]
 public class ReportsServiceTests
 {
+    /// <summary>
+    /// Runs the action with the local time zone east of UTC; the other tests don't run meanwhile.
+    /// </summary>
+    static void InBelgrade(Action action)
+    {
+        var zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Europe/Belgrade");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
+    }
+
     [Fact]
     public void StartDateIsTheSettingOrNow()
     {
@@ -20,25 +41,25 @@ public class ReportsServiceTests
     }
 
     [Fact]
-    public void CreateDailyReportNumbersAndChainsTheCloses()
+    public void CreateDailyReportNumbersAndChainsTheCloses() => InBelgrade(() =>
     {
         using var store = new Store();
-        var reports = new Reports.Service(store.Db);
         var start = DateTime.UtcNow.AddHours(-5);
         store.Add("A-B-1", start);
         store.Service.SetReportStartDate();
 
-        var first = reports.CreateDailyReport();
+        var first = new Reports.Service(store.Db).CreateDailyReport();
         store.Add("A-B-2", first.ToDate);
-        var second = reports.CreateDailyReport();
+        using var db = store.Open();
+        var second = new Reports.Service(db).CreateDailyReport();
 
         Assert.Equal((1, start, "A-B-1", "A-B-1"), (first.DocumentNumber, first.FromDate, first.FirstInvoice, first.LastInvoice));
         Assert.Equal((2, first.ToDate, "A-B-2", "A-B-2"), (second.DocumentNumber, second.FromDate, second.FirstInvoice, second.LastInvoice));
         Assert.Equal(120m, Assert.Single(Assert.Single(second.Groups).Payments).Amount);
-    }
+    });
 
     [Fact]
-    public void GetDailyReportReprintsAStoredClose()
+    public void GetDailyReportReprintsAStoredClose() => InBelgrade(() =>
     {
         using var store = new Store();
         store.Add("A-B-1", DateTime.UtcNow.AddHours(-1));
@@ -51,7 +72,7 @@ public class ReportsServiceTests
         Assert.Equal((1, created.FromDate, created.ToDate, "A-B-1"), (again.DocumentNumber, again.FromDate, again.ToDate, again.FirstInvoice));
         var error = Assert.Throws<LPFRException>(() => reports.GetDailyReport(new DailyReportRequest { DocumentID = 2 }));
         Assert.Equal(LPFRStatusCodes.NotFound, error.Code);
-    }
+    });
 
     [Fact]
     public void DailyReportsListsTheLastThirtyDaysHighestFirst()

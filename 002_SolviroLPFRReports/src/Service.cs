@@ -1,6 +1,7 @@
 namespace Solviro.LPFR.Reports;
 using Solviro.LPFR.Invoice;
 using Microsoft.EntityFrameworkCore;
+using System.Globalization;
 
 public class Service
 {
@@ -27,7 +28,8 @@ public class Service
             return DateTime.UtcNow;
         }
 
-        return DateTime.Parse(setting.Value).ToUniversalTime();
+        // The stored date is UTC, read back without a kind.
+        return DateTime.Parse(setting.Value, null, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
     }
 
     public Report GetDailyReport(DailyReportRequest statisticsRequest)
@@ -38,7 +40,7 @@ public class Service
             throw new LPFRException(LPFRStatusCodes.NotFound);
         }
 
-        var result = this.GenerateStatistics(entity.StartDate, entity.EndDate);
+        var result = this.GenerateStatistics(DateTime.SpecifyKind(entity.StartDate, DateTimeKind.Utc), DateTime.SpecifyKind(entity.EndDate, DateTimeKind.Utc));
         result.DocumentNumber = entity.DocumentNo;
         return result;
     }
@@ -101,8 +103,9 @@ public class Service
         if (lastDailyReport != null)
         {
             // Each daily report starts where the previous one ended, so consecutive reports cover
-            // adjacent periods with no gap or overlap.
-            report.StartDate = lastDailyReport.EndDate;
+            // adjacent periods with no gap or overlap. The stored end date is read back without a
+            // kind, so it is marked as UTC.
+            report.StartDate = DateTime.SpecifyKind(lastDailyReport.EndDate, DateTimeKind.Utc);
         }
         else
         {
