@@ -32,6 +32,7 @@ public class ReportsServiceTests
     {
         using var store = new Store();
         var reports = new Reports.Service(store.Db);
+        store.Service.SetReportStartDate();
         Assert.InRange(reports.StartDate(), DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow);
 
         var date = new DateTime(2026, 12, 1, 9, 0, 0, DateTimeKind.Utc);

@@ -20,11 +20,11 @@ public class Service
 
     public DateTime StartDate()
     {
-        var setting = DB.Settings.Where(s => s.Name == "ReportingStartDate").FirstOrDefault();
-        if (setting == null)
+        var setting = DB.Settings.AsNoTracking().Where(s => s.Name == "ReportingStartDate").FirstOrDefault();
+        if (setting?.Value == null)
         {
-            // Without the setting the start is now, which clamps reports to begin at the current
-            // moment.
+            // Without the setting, or with no invoice to set it from, the start is now, which
+            // clamps reports to begin at the current moment.
             return DateTime.UtcNow;
         }
 
