@@ -20,7 +20,7 @@ public class Service
 
     public DateTime StartDate()
     {
-        var setting = DB.Settings.AsNoTracking().Where(s => s.Name == "ReportingStartDate").FirstOrDefault();
+        var setting = DB.Settings.AsNoTracking().Where(s => s.Name == Solviro.LPFR.DB.Service.ReportingStartDate).FirstOrDefault();
         if (setting?.Value == null)
         {
             // Without the setting, or with no invoice to set it from, the start is now, which
