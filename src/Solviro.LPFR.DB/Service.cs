@@ -270,7 +270,7 @@ namespace Solviro.LPFR.DB
         public IEnumerable<InvoiceUploadStatus> GetInvalidInvoices()
         {
             return DB.Invoices
-                .Where(i => i.SUFUploadStatus != null && (i.SUFUploadStatus == SubmitAuditPackageStatus.AuditFilesSubmissionFailed || i.SUFUploadStatus == SubmitAuditPackageStatus.AuditDataInvalid))
+                .Where(i => i.SUFUploadStatus != null && !validAuditFileStatuses.Contains((SubmitAuditPackageStatus)i.SUFUploadStatus))
                 .OrderBy(i => i.Date)
                 .Select(i => new InvoiceUploadStatus
                 {
